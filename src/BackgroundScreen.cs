@@ -197,7 +197,7 @@ namespace Runic3D
 
             // No blending, so the texture's alpha is ignored. The transition fades by tinting
             // toward black: TransitionAlpha 128 draws at about half brightness.
-            spriteBatch.Begin(SpriteBlendMode.None);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Opaque);
 
             spriteBatch.Draw(backgroundTexture, fullscreen,
                              new Color(fade, fade, fade));

@@ -371,9 +371,8 @@ namespace Runic3D
 
             // The depth buffer is on and blending is off for the opaque 3D models, so cells draw
             // correctly whatever their order.
-            ScreenManager.GraphicsDevice.RenderState.DepthBufferEnable = true;
-            ScreenManager.GraphicsDevice.RenderState.AlphaBlendEnable = false;
-            ScreenManager.GraphicsDevice.RenderState.AlphaTestEnable = false;
+            ScreenManager.GraphicsDevice.DepthStencilState = DepthStencilState.Default;
+            ScreenManager.GraphicsDevice.BlendState = BlendState.Opaque;
 
             RuneCell[,] cell = board.GetBoard;
             int width = cell.GetUpperBound(0);
@@ -463,10 +462,10 @@ namespace Runic3D
             // after 25 frames.
             if (board.GetMultiplier() > 0 && multiAlpha < 250) multiAlpha += 10;
             if (board.GetMultiplier() <= 0 && multiAlpha > 0) multiAlpha -= 10;
-            sprite.Draw(txMultiX, new Vector2(700, 72), new Color(255, 255, 255, (byte)multiAlpha));
+            sprite.Draw(txMultiX, new Vector2(700, 72), Color.White * ((byte)multiAlpha / 255f));
             // Shows multiplier + 1, so the multiplier must stay between 0 and 8 to index the ten
             // digit textures.
-            sprite.Draw(numbers[board.GetMultiplier() + 1], new Rectangle(810, 80, 40, 60), new Color(255, 255, 255, (byte)multiAlpha));
+            sprite.Draw(numbers[board.GetMultiplier() + 1], new Rectangle(810, 80, 40, 60), Color.White * ((byte)multiAlpha / 255f));
 
 
             // The displayed level is the saved level + 1, so the first level shows as 01. Two
@@ -506,7 +505,7 @@ namespace Runic3D
             // overlays stay readable during a fade.
             if (splashAlpha > 0)
                 sprite.Draw(splash, new Rectangle(0, 0, splash.Width, splash.Height),
-                    new Color(255, 255, 255, (byte)splashAlpha));
+                    Color.White * ((byte)splashAlpha / 255f));
 
             if (gameState == GameState.PAUSED)
                 sprite.Draw(pause, Vector2.Zero, Color.White);
