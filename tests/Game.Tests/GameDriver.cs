@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using Microsoft.Xna.Framework;
@@ -19,8 +20,13 @@ namespace Game.Tests
     {
         public readonly GameStateManagementGame Game;
 
-        public GameDriver()
+        /// <summary>Where this game's saves go: a fresh folder unless a test names one.</summary>
+        public readonly string DataHome;
+
+        public GameDriver(string dataHome = null)
         {
+            DataHome = dataHome ?? Directory.CreateTempSubdirectory("game-tests").FullName;
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", DataHome);
             GameData.gameType = GameType.THOR;
             GameData.ShouldUpdate = false;
             GameData.isTwoPlayer = false;
@@ -74,6 +80,68 @@ namespace Game.Tests
         {
             Press(Buttons.A);
             Top<MainMenu>();
+        }
+
+        /// <summary>
+        /// Updates the screens without drawing or waiting, each update taking the given game time.
+        /// </summary>
+        public void Updates(int count, double seconds = 1 / 60.0)
+        {
+            for (int i = 0; i < count; i++)
+                Manager.Update(new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(seconds)));
+        }
+
+        public MainGame Play
+        {
+            get { return Top<MainGame>(); }
+        }
+
+        public Board Board
+        {
+            get { return (Board)Private(Play, "board"); }
+        }
+
+        /// <summary>Holds the DPad until the launcher stands at the slot, then lets go.</summary>
+        public void MoveLauncher(int slot, PlayerIndex pad = PlayerIndex.One)
+        {
+            string field = pad == GameData.PlayerOne ? "_launcherPos" : "_launcherPosTwo";
+            for (int i = 0; i < 400 && (int)Private(Board, field) != slot; i++)
+            {
+                Buttons button = (int)Private(Board, field) < slot ? Buttons.DPadUp : Buttons.DPadDown;
+                StandInPads.SetButtonDown(pad, button, true);
+                Updates(1);
+                StandInPads.SetButtonDown(pad, button, false);
+            }
+            Assert.Equal(slot, (int)Private(Board, field));
+        }
+
+        /// <summary>Fires the front rune with A and lets it fly and land.</summary>
+        public void Fire(PlayerIndex pad = PlayerIndex.One)
+        {
+            StandInPads.SetButtonDown(pad, Buttons.A, true);
+            Updates(1);
+            StandInPads.SetButtonDown(pad, Buttons.A, false);
+            Updates(30);
+        }
+
+        /// <summary>
+        /// Plays a level of the Loki pattern as a player would: the front rune goes to a line
+        /// where its colour frees the god, else to the spare line 1, until the level is complete.
+        /// </summary>
+        public void FreeGod(bool mirrored)
+        {
+            for (int shot = 0; shot < 40 && Board.GetGod > 0; shot++)
+            {
+                RuneType next = Board.GetNextRunes()[0].GetRuneType();
+                int slot = 0;
+                if (next == RuneType.RED || next == RuneType.GREEN)
+                    slot = mirrored ? 5 : 4;
+                if (next == RuneType.PURPLE)
+                    slot = mirrored ? 3 : 6;
+                MoveLauncher(slot);
+                Fire();
+            }
+            Assert.Equal(0, Board.GetGod);
         }
 
         public void Dispose()
