@@ -155,8 +155,8 @@ namespace Runic3D
                     }
                 }
                 // The marketplace opens only for a player signed in to Live whose privileges allow
-                // purchases. Every other path sets cantBuy. buyGame is cleared only when the
-                // marketplace actually opens.
+                // purchases. Every other path sets cantBuy. buyGame is cleared when the marketplace
+                // opens, or when the player cannot buy, so the notice is not raised again.
                 if ((Gamer.SignedInGamers[GameData.PlayerOne]!=null && buyGame))
                 {
                     if (Gamer.SignedInGamers[GameData.PlayerOne].IsSignedInToLive &&
@@ -177,6 +177,7 @@ namespace Runic3D
                     else
                     {
                         cantBuy = true;
+                        buyGame = false;
                     }
                 }
             }

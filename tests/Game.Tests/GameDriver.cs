@@ -55,9 +55,15 @@ namespace Game.Tests
             return Assert.IsType<T>(Screens.Last());
         }
 
+        /// <summary>Reads a private field of the object's class or of a class it derives from.</summary>
         public static object Private(object owner, string field)
         {
-            return owner.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+            for (Type type = owner.GetType(); ; type = type.BaseType)
+            {
+                FieldInfo info = type.GetField(field, BindingFlags.NonPublic | BindingFlags.Instance);
+                if (info != null)
+                    return info.GetValue(owner);
+            }
         }
 
         public void Frames(int count = 1)
