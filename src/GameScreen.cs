@@ -52,11 +52,6 @@ namespace Runic3D
             protected set { _screenState = value; }
         }
 
-        public bool IsExiting
-        {
-            get { return _isExiting; }
-        }
-
         /// <summary>
         /// The pad that controls this screen, or null to accept input from any pad.
         /// </summary>

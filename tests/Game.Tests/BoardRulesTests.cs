@@ -173,10 +173,7 @@ namespace Game.Tests
                 PlayTests.OpenLoki(game, true);
                 Assert.Equal(6, Step(game, Buttons.DPadLeft));
 
-                StandInPads.SetTriggers(PlayerIndex.One, 0, 1);
-                game.Updates(1);
-                StandInPads.SetTriggers(PlayerIndex.One, 0, 0);
-                game.Updates(50);
+                game.TurnRight();
                 Assert.Equal(2, (int)GameDriver.Private(game.Board, "_currentAngle"));
                 int pos = LauncherPos(game);
                 Assert.Equal(pos - 1, Step(game, Buttons.DPadLeft));
@@ -191,9 +188,7 @@ namespace Game.Tests
             {
                 StaticGameSave.lokiScore = 7;
                 PlayTests.OpenLoki(game);
-                Set(game.Board, RuneType.BLACK, 0, 10, 1, 10, 2, 10);
-                GameData.ShouldUpdate = true;
-                game.Updates(1);
+                game.ScoreAClear(RuneType.BLACK);
                 Assert.Equal(10, (int)GameDriver.Private(game.Play, "score"));
 
                 game.Updates(90, 1.1);

@@ -130,6 +130,24 @@ namespace Game.Tests
             Updates(30);
         }
 
+        /// <summary>Three runes of a colour arranged on line 10 and landed: they clear and score.</summary>
+        public void ScoreAClear(RuneType colour)
+        {
+            for (int x = 0; x < 3; x++)
+                Board.GetBoard[x, 10].SetRuneType(colour);
+            GameData.ShouldUpdate = true;
+            Updates(1);
+        }
+
+        /// <summary>Pulls pad one's right trigger and waits for the launcher's quarter turn.</summary>
+        public void TurnRight()
+        {
+            StandInPads.SetTriggers(PlayerIndex.One, 0, 1);
+            Updates(1);
+            StandInPads.SetTriggers(PlayerIndex.One, 0, 0);
+            Updates(50);
+        }
+
         /// <summary>
         /// Plays a level of the Loki pattern as a player would: the front rune goes to a line
         /// where its colour frees the god, else to the spare line 1, until the level is complete.

@@ -102,10 +102,7 @@ namespace Game.Tests
                 OpenLoki(game);
                 RuneCamera camera = (RuneCamera)GameDriver.Private(game.Play, "camera");
                 Matrix view = camera.View;
-                StandInPads.SetTriggers(PlayerIndex.One, 0, 1);
-                game.Updates(1);
-                StandInPads.SetTriggers(PlayerIndex.One, 0, 0);
-                game.Updates(50);
+                game.TurnRight();
 
                 Assert.Equal(2, (int)GameDriver.Private(game.Board, "_currentAngle"));
                 Assert.NotEqual(view, camera.View);
@@ -149,12 +146,7 @@ namespace Game.Tests
                 int level = ((LevelList)GameDriver.Private(game.Board, "_levels")).GetCurrentLev();
                 Assert.InRange(level, 0, 2);
 
-                // A clear of three arranged on the board scores as a landing would.
-                game.Board.GetBoard[0, 10].SetRuneType(RuneType.BLACK);
-                game.Board.GetBoard[1, 10].SetRuneType(RuneType.BLACK);
-                game.Board.GetBoard[2, 10].SetRuneType(RuneType.BLACK);
-                GameData.ShouldUpdate = true;
-                game.Updates(1);
+                game.ScoreAClear(RuneType.BLACK);
 
                 game.Updates(100, 1.1);
                 game.Updates(130);
@@ -232,12 +224,7 @@ namespace Game.Tests
                 Func<AvatarAnimation> playing = () => (AvatarAnimation)GameDriver.Private(GameDriver.Private(avatar, "_animation"), "_animation");
                 Assert.Same(clips[0], playing());
 
-                // A clear of three arranged away from the god: the avatar claps.
-                game.Board.GetBoard[0, 10].SetRuneType(RuneType.BLUE);
-                game.Board.GetBoard[1, 10].SetRuneType(RuneType.BLUE);
-                game.Board.GetBoard[2, 10].SetRuneType(RuneType.BLUE);
-                GameData.ShouldUpdate = true;
-                game.Updates(1);
+                game.ScoreAClear(RuneType.BLUE);
                 Assert.Same(clips[2], playing());
                 game.Updates(4, 1.1);
                 Assert.Same(clips[0], playing());

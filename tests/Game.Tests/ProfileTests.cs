@@ -130,6 +130,15 @@ namespace Game.Tests
                     Assert.False((bool)GameDriver.Private(game.Screens[0], "MessageShowing"));
                     Assert.False(Guide.IsVisible);
                     Assert.True(Guide.IsTrialMode);
+
+                    // Closed without an answer: the prompt goes and no notice follows.
+                    Guide.AnswerMessageBox = focus => null;
+                    written.GetStringBuilder().Clear();
+                    game.Press(Buttons.Y);
+                    game.Frames(4);
+                    Assert.Contains("closed", written.ToString());
+                    Assert.DoesNotContain("Sorry", written.ToString());
+                    Assert.False((bool)GameDriver.Private(game.Screens[0], "MessageShowing"));
                 }
             }
             finally
