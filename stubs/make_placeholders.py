@@ -136,7 +136,7 @@ TEXTURES = {  # asset -> (width, height, RGBA)
     **{"numbers/" + n: (20, 30, (120 + 12 * i,) * 3 + (255,)) for i, n in enumerate(
         "zero one two three four five six seven eight nine".split())},
     **{n: (100, 80, (90, 90, 60, 255)) for n in ("XGUI", "MultiplierGUI")},
-    "P2Bit": (400, 150, (60, 60, 90, 255)),
+    "P2Bit": (400, 150, (0, 0, 0, 0)),  # drawn over player two's queue: fully transparent
     **{"Trophies/" + n: (170, 200, (180, 150, 50, 255)) for n in ("LokiT", "freyjaT", "thorT", "odinT",
                                                                     "valhallaT")},
 }
