@@ -32,6 +32,8 @@ namespace StandIns
 
         static IntPtr[] joysticks;
         static KeyboardState oldKeys;
+        static readonly PlayerIndex[] keyPads = new PlayerIndex[keyOrder.Length];
+        static PlayerIndex leftTriggerPad, rightTriggerPad;
 
         delegate int AttachVirtual(int type, int naxes, int nbuttons, int nhats);
         delegate IntPtr Open(int deviceIndex);
@@ -123,13 +125,26 @@ namespace StandIns
             PlayerIndex pad = keys.IsKeyDown(Keys.LeftShift) || keys.IsKeyDown(Keys.RightShift)
                 ? PlayerIndex.Two : PlayerIndex.One;
 
+            // A key is let go on the pad that it pressed, whatever Shift does in between.
             for (int i = 0; i < keyOrder.Length; i++)
             {
                 if (keyOrder[i] != Keys.None && keys.IsKeyDown(keyOrder[i]) != oldKeys.IsKeyDown(keyOrder[i]))
-                    SetButtonDown(pad, buttonOrder[i], keys.IsKeyDown(keyOrder[i]));
+                {
+                    if (keys.IsKeyDown(keyOrder[i]))
+                        keyPads[i] = pad;
+                    SetButtonDown(keyPads[i], buttonOrder[i], keys.IsKeyDown(keyOrder[i]));
+                }
             }
-            if (keys.IsKeyDown(Keys.Q) != oldKeys.IsKeyDown(Keys.Q) || keys.IsKeyDown(Keys.E) != oldKeys.IsKeyDown(Keys.E))
-                SetTriggers(pad, keys.IsKeyDown(Keys.Q) ? 1 : 0, keys.IsKeyDown(Keys.E) ? 1 : 0);
+            bool left = keys.IsKeyDown(Keys.Q), right = keys.IsKeyDown(Keys.E);
+            if (left != oldKeys.IsKeyDown(Keys.Q) || right != oldKeys.IsKeyDown(Keys.E))
+            {
+                if (left && !oldKeys.IsKeyDown(Keys.Q))
+                    leftTriggerPad = pad;
+                if (right && !oldKeys.IsKeyDown(Keys.E))
+                    rightTriggerPad = pad;
+                for (PlayerIndex each = PlayerIndex.One; each <= PlayerIndex.Two; each++)
+                    SetTriggers(each, left && leftTriggerPad == each ? 1 : 0, right && rightTriggerPad == each ? 1 : 0);
+            }
             oldKeys = keys;
         }
     }
