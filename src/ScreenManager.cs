@@ -106,7 +106,7 @@ namespace Runic3D
 
         public override void Draw(GameTime gameTime)
         {
-            foreach (GameScreen screen in _screens.ToArray())
+            foreach (GameScreen screen in _screens)
             {
                 if (screen.ScreenState == ScreenState.Hidden)
                     continue;
