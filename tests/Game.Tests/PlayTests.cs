@@ -12,8 +12,8 @@ namespace Game.Tests
     /// <summary>Playing quests, the timed game and two players through the running game.</summary>
     public class PlayTests
     {
-        /// <summary>Main menu, single player (or multiplayer), quests, Loki.</summary>
-        internal static void OpenLoki(GameDriver game, bool twoPlayers = false)
+        /// <summary>Main menu, single player (or multiplayer), quests, then down to the entry and select.</summary>
+        internal static void OpenQuest(GameDriver game, int entry, bool twoPlayers = false)
         {
             game.ToMainMenu();
             if (twoPlayers)
@@ -21,7 +21,15 @@ namespace Game.Tests
             game.Press(Buttons.A);
             game.Press(Buttons.A);
             game.Top<QuestMenu>();
+            for (int i = 0; i < entry; i++)
+                game.Press(Buttons.DPadDown);
             game.Press(Buttons.A);
+        }
+
+        /// <summary>Main menu, single player (or multiplayer), quests, Loki.</summary>
+        internal static void OpenLoki(GameDriver game, bool twoPlayers = false)
+        {
+            OpenQuest(game, 0, twoPlayers);
         }
 
         internal static GameState State(GameDriver game)

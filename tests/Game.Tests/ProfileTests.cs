@@ -70,29 +70,18 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>Main menu, single player, quests, then down to the entry and select.</summary>
-        static void SelectQuest(GameDriver game, int entry)
-        {
-            game.ToMainMenu();
-            game.Press(Buttons.A);
-            game.Press(Buttons.A);
-            for (int i = 0; i < entry; i++)
-                game.Press(Buttons.DPadDown);
-            game.Press(Buttons.A);
-        }
-
         [Fact]
         public void TheTrialLocksFreyjaAndValhallaOpensOnlyOnceTheFourAreFinished()
         {
             using (GameDriver game = new GameDriver())
             {
-                SelectQuest(game, 1);
+                PlayTests.OpenQuest(game, 1);
                 game.Top<QuestMenu>();
             }
             using (GameDriver game = new GameDriver())
             {
                 Guide.SimulateTrialMode = false;
-                SelectQuest(game, 1);
+                PlayTests.OpenQuest(game, 1);
                 game.Top<MainGame>();
                 Assert.Equal(GameType.FREYJA, GameData.gameType);
             }
@@ -100,7 +89,7 @@ namespace Game.Tests
             {
                 Guide.SimulateTrialMode = false;
                 StaticGameSave.lokiFinished = StaticGameSave.freyjaFinished = StaticGameSave.thorFinished = true;
-                SelectQuest(game, 4);
+                PlayTests.OpenQuest(game, 4);
                 game.Top<QuestMenu>();
                 StaticGameSave.odinFinished = true;
                 game.Press(Buttons.A);
