@@ -214,6 +214,9 @@ namespace Game.Tests
                 game.Fire(PlayerIndex.Two);
                 Assert.Equal(3, (int)GameDriver.Private(game.Play, "score"));
 
+                // A stopper in front of the first player's shot, so its colour makes no match.
+                game.Board.GetBoard[6, 6].SetRuneType(RuneType.STOPPER);
+                game.Updates(1);
                 RuneType one = game.Board.GetNextRunes()[0].GetRuneType();
                 game.Fire();
                 Assert.Equal(one, game.Board.GetBoard[7, 6].GetRuneType);
