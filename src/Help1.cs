@@ -24,6 +24,12 @@ namespace Runic3D
             Background = content.Load<Texture2D>("menu/helpbasicsmenu720");
         }
 
+        public override void UnloadContent()
+        {
+            content.Unload();
+            base.UnloadContent();
+        }
+
         public override void HandleInput(InputState input)
         {
 

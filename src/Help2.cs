@@ -26,6 +26,12 @@ namespace Runic3D
             Background = content.Load<Texture2D>("menu/helpcontrolsmenu720");
 
         }
+
+        public override void UnloadContent()
+        {
+            content.Unload();
+            base.UnloadContent();
+        }
         public override void HandleInput(InputState input)
         {
             if (input.IsMenuSelect(ControllingPlayer, out playerIndex))

@@ -34,6 +34,12 @@ namespace Runic3D
             Background = content.Load<Texture2D>("menu/helpscoringmenu720");
         }
 
+        public override void UnloadContent()
+        {
+            content.Unload();
+            base.UnloadContent();
+        }
+
         #endregion
 
         #region Handle Input

@@ -26,9 +26,9 @@ namespace Runic3D
         public Level GetNextLevel()
         {
             // Advances before reading, so it returns the slot after the current one, which may be
-            // null.
+            // null: an unfilled slot, or none past the last.
             _currentLev++;
-            return _levels[_currentLev];
+            return _currentLev < _levels.Length ? _levels[_currentLev] : null;
         }
 
         public Level RestartLevel()

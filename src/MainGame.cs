@@ -358,6 +358,7 @@ namespace Runic3D
 
         public override void UnloadContent()
         {
+            Content.Unload();
             base.UnloadContent();
         }
 

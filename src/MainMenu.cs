@@ -63,6 +63,17 @@ namespace Runic3D
             MenuEntries[0].IsActive = true;
         }
 
+        /// <summary>
+        /// The theme plays on after the menu is gone, so the content holding the song that is
+        /// playing stays loaded.
+        /// </summary>
+        public override void UnloadContent()
+        {
+            if (!object.ReferenceEquals(MediaPlayer.Queue.ActiveSong, bgm))
+                content.Unload();
+            base.UnloadContent();
+        }
+
 
         public override void HandleInput(InputState input)
         {

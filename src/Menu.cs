@@ -98,6 +98,15 @@ namespace Runic3D
                 OnCancel(e.PlayerIndex);
             }
 
+        /// <summary>
+        /// Frees the trial notice, whose content manager exists only once a draw has made it.
+        /// </summary>
+        public override void UnloadContent()
+        {
+            if (content != null)
+                content.Unload();
+        }
+
         public override void Update(GameTime gameTime, bool otherScreenHasFocus, bool coveredByOtherScreen)
         {
         }

@@ -38,6 +38,12 @@ namespace Runic3D
             MenuEntries[0].IsActive = true;
         }
 
+        public override void UnloadContent()
+        {
+            content.Unload();
+            base.UnloadContent();
+        }
+
         PlayerIndex playerIndex;
 
         public override void HandleInput(InputState input)

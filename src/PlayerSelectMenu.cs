@@ -33,6 +33,12 @@ namespace Runic3D
             
 
         }
+
+        public override void UnloadContent()
+        {
+            content.Unload();
+            base.UnloadContent();
+        }
         public override void HandleInput(InputState input)
         {
             if (input.IsMenuSelect(ControllingPlayer, out playerIndex) )

@@ -54,6 +54,12 @@ namespace Runic3D
             MenuEntries[0].IsActive = true;
 
         }
+
+        public override void UnloadContent()
+        {
+            content.Unload();
+            base.UnloadContent();
+        }
         public override void Draw(GameTime gameTime)
         {
             // Base draws first so the padlocks land on top of the buttons.

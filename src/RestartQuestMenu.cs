@@ -33,6 +33,12 @@ namespace Runic3D
             // Seeded on load so a button already held when the screen opens does not fire at once.
             oldstate = GamePad.GetState(GameData.PlayerOne);
         }
+
+        public override void UnloadContent()
+        {
+            content.Unload();
+            base.UnloadContent();
+        }
         /// <summary>
         /// Adds nothing. This screen reads player one's pad directly in Update.
         /// </summary>

@@ -48,6 +48,12 @@ namespace Runic3D
             SaveScores();
         }
 
+        public override void UnloadContent()
+        {
+            content.Unload();
+            base.UnloadContent();
+        }
+
         public override void HandleInput(InputState input)
         {
             // Select and cancel both return to the main menu under player one.

@@ -39,6 +39,12 @@ namespace Runic3D
             // index 1 being Timed.
             MenuEntries[0].IsActive = true;
         }
+
+        public override void UnloadContent()
+        {
+            content.Unload();
+            base.UnloadContent();
+        }
         public override void HandleInput(InputState input)
         {
             if (input.IsMenuSelect(ControllingPlayer, out playerIndex))

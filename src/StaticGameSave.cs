@@ -149,19 +149,17 @@ namespace Runic3D
                 {
                     string gamertag = Gamer.SignedInGamers[GameData.PlayerOne].Gamertag.ToString();
 
-                    StorageContainer container = device.OpenContainer("Runic3DSave");
+                    using StorageContainer container = device.OpenContainer("Runic3DSave");
                     // One file per gamertag inside the shared container, so each signed-in profile
                     // keeps its own progress.
                     string filename = Path.Combine(container.Path, gamertag);
                     // FileMode.Create truncates an existing file, so a save always replaces the
                     // whole record.
-                    FileStream stream = File.Open(filename, FileMode.Create);
+                    using FileStream stream = File.Open(filename, FileMode.Create);
                     XmlSerializer serializer = new XmlSerializer(typeof(GameSave));
+                    // Stream and container are closed on leaving this block, also when an
+                    // exception jumps out of it to be swallowed.
                     serializer.Serialize(stream, save);
-                    // Stream and container are closed only on success; an exception jumps past
-                    // both and is swallowed.
-                    stream.Close();
-                    container.Dispose();
                 }
             }
             catch { }
@@ -175,7 +173,7 @@ namespace Runic3D
                 {
                     string gamertag = Gamer.SignedInGamers[GameData.PlayerOne].Gamertag.ToString();
 
-                    StorageContainer container = device.OpenContainer("Runic3DSave");
+                    using StorageContainer container = device.OpenContainer("Runic3DSave");
                                         
                     string filename = Path.Combine(container.Path, gamertag);
                     // A missing file keeps the current values, which are the defaults on first
@@ -184,7 +182,7 @@ namespace Runic3D
                     {
                         return;
                     }
-                    FileStream stream = File.Open(filename, FileMode.Open, FileAccess.Read);
+                    using FileStream stream = File.Open(filename, FileMode.Open, FileAccess.Read);
 
                     XmlSerializer serializer = new XmlSerializer(typeof(GameSave));
 
@@ -193,9 +191,6 @@ namespace Runic3D
                     GameSave save = (GameSave)serializer.Deserialize(stream);
 
                     ConvertFrom(save);
-
-                    stream.Close();
-                    container.Dispose();
                 }
             }
             catch { }

@@ -54,6 +54,12 @@ namespace Runic3D
             numbers[0] = content.Load<Texture2D>("numbers/zero");
         }
 
+        public override void UnloadContent()
+        {
+            content.Unload();
+            base.UnloadContent();
+        }
+
         /// <summary>
         /// Returns to the main menu on select or cancel.
         /// </summary>

@@ -66,6 +66,12 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>Whether the screen's own content manager holds nothing that it loaded.</summary>
+        public static bool Unloaded(GameScreen screen, string field = "content")
+        {
+            return ((System.Collections.IDictionary)Private(Private(screen, field), "loadedAssets")).Count == 0;
+        }
+
         public void Frames(int count = 1)
         {
             for (int i = 0; i < count; i++)

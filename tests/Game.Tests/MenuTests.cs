@@ -14,8 +14,9 @@ namespace Game.Tests
         {
             using (GameDriver game = new GameDriver())
             {
-                game.Top<PlayerSelectMenu>();
+                PlayerSelectMenu splash = game.Top<PlayerSelectMenu>();
                 game.Press(Buttons.Start, PlayerIndex.Two);
+                Assert.True(GameDriver.Unloaded(splash));
 
                 Assert.True(GameData.PlayerOneSelected);
                 Assert.Equal(PlayerIndex.Two, GameData.PlayerOne);
@@ -53,14 +54,15 @@ namespace Game.Tests
                 game.Press(Buttons.DPadDown);
                 game.Press(Buttons.DPadDown);
                 game.Press(Buttons.A);
-                game.Top<Help1>();
+                Help1 basics = game.Top<Help1>();
                 game.Press(Buttons.A);
-                game.Top<Help2>();
+                Help2 controls = game.Top<Help2>();
                 game.Press(Buttons.A);
-                game.Top<Help3>();
+                Help3 scoring = game.Top<Help3>();
                 game.Press(Buttons.A);
                 game.Top<MainMenu>();
                 Assert.Equal(2, game.Screens.Length);
+                Assert.All(new GameScreen[] { basics, controls, scoring }, page => Assert.True(GameDriver.Unloaded(page)));
             }
         }
 
@@ -71,13 +73,18 @@ namespace Game.Tests
             {
                 game.ToMainMenu();
                 game.Press(Buttons.A);
-                game.Top<SingleMenu>();
+                SingleMenu single = game.Top<SingleMenu>();
                 game.Press(Buttons.B);
-                game.Top<MainMenu>();
+                MainMenu second = game.Top<MainMenu>();
                 game.Press(Buttons.A);
                 game.Press(Buttons.A);
-                game.Top<QuestMenu>();
+                QuestMenu quests = game.Top<QuestMenu>();
                 Assert.Equal(2, game.Screens.Length);
+
+                // Each menu left lets its content go, but the theme that plays on stays loaded.
+                game.Press(Buttons.B);
+                Assert.All(new GameScreen[] { single, second, quests }, menu => Assert.True(GameDriver.Unloaded(menu)));
+                Assert.False(MediaPlayer.Queue.ActiveSong.IsDisposed);
             }
         }
     }

@@ -133,10 +133,12 @@ namespace Game.Tests
                 game.Press(Buttons.Start);
                 Assert.Equal(GameState.PLAYING, State(game));
 
+                MainGame play = game.Play;
                 game.Press(Buttons.Start);
                 game.Press(Buttons.Back);
                 game.Top<MainMenu>();
                 Assert.Equal(2, game.Screens.Length);
+                Assert.True(GameDriver.Unloaded(play, "Content"));
             }
         }
 
